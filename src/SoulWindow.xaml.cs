@@ -140,13 +140,13 @@ namespace SoulConfigV2
             }
             else
             {
-                // Only a silent device is blacklisted; a wrong reply is not. find_hid then skips
-                // that serial on every later pass.
-                blacklister.Add(hid.DevInfo.Serial);
                 writeLogLine($"No response to version query");
-                writeLogLine($"{hid.ToString()} Blacklisted");
             }
 
+            // A device that is silent or gives a wrong reply is blacklisted; find_hid then skips
+            // that serial on every later pass.
+            blacklister.Add(hid.DevInfo.Serial);
+            writeLogLine($"{hid.ToString()} Blacklisted");
             return false;
         }
 
