@@ -88,9 +88,7 @@ namespace SoulConfigV2
         {
             if (Enum.IsDefined(typeof(TankID), id))
             {
-                TankID inst = (TankID)id;
-                var txt = inst.ToString() as string;
-                return txt.Replace('_', ' ');
+                return ((TankID)id).ToString().Replace('_', ' ');
             }
             return "Undefined";
         }

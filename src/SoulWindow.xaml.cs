@@ -308,8 +308,7 @@ namespace SoulConfigV2
                         }
                         else
                         {
-                            var ret = d;
-                            return (true, ret);
+                            return (true, d);
                         }
                     }
                 }
@@ -394,7 +393,6 @@ namespace SoulConfigV2
             if (b.Count > 0)
             {
                 string clean = cleanString(b.ToString());
-                var split = clean.Split(new[] { '\r' });
 
                 if (clean.Contains("ERROR"))
                     MessageBox.Show("Calibration failed");
