@@ -15,7 +15,7 @@ using G70xLib;
 namespace SoulConfigV2
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for SoulWindow.xaml
     /// </summary>
     public partial class SoulWindow : Window
     {
@@ -32,10 +32,10 @@ namespace SoulConfigV2
             InitializeComponent();
             // Captured on the UI thread so writeLog can be called from background work.
             appContext = SynchronizationContext.Current;
-            this.Loaded += MainWindow_Loaded;
+            this.Loaded += SoulWindow_Loaded;
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void SoulWindow_Loaded(object sender, RoutedEventArgs e)
         {
             titleText.Text += ver;
             setConnectedUI(false);
